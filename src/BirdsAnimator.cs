@@ -19,7 +19,7 @@ public class BirdsAnimator : MonoBehaviour
 	void Update ()
     {
        Crow.AddForce(Vector3.forward * 0.1f);
-            if (CrowObj.transform.position.z > 40)
+            if (CrowObj != null && CrowObj.transform.position.z > 40)
             {
                 Destroy(CrowObj, 3);
                 Debug.Log("Crow..Destroyed..Due.to.distance..");

@@ -177,6 +177,7 @@ public class GUIManager : MonoBehaviour
                 {
                     GoogleMobileAd.ShowInterstitialAd();
                     MainScreen.SetActive(false);
+                    LevelSelection.SetActive(false);
                     SettingsScreen.SetActive(false);
                     GameScreen.SetActive(false);
                     PauseScreen.SetActive(false);
@@ -353,6 +354,7 @@ public class GUIManager : MonoBehaviour
     public void OnGameOver()
     {
         Gunzooming.Zooming = false;
+        currentState = MainStates.GameOver;
         // Only a strictly greater score is saved, under the same "HighScore" key read below.
         if (ScoreManager.Instance.score > PlayerPrefs.GetInt("HighScore",0))
         {
@@ -376,11 +378,15 @@ public class GUIManager : MonoBehaviour
 
     public void OnSoundsOn()
     {
+        soundOnButton.SetActive(true);
+        soundOffButton.SetActive(false);
+        SoundManager.Instance.OnMusic();
     }
     public void OnSoundsOff()
     {
         soundOnButton.SetActive(false);
         soundOffButton.SetActive(true);
+        SoundManager.Instance.Offmusic();
     }
     #endregion
 
@@ -413,6 +419,7 @@ public class GUIManager : MonoBehaviour
 
     public void OnShare() //Share Button uses...
     {
+        Application.OpenURL(shareURL);
     }
 
     public void OnResume()

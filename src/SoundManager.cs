@@ -38,6 +38,7 @@ public class SoundManager : MonoBehaviour {
 
     public void PlayAgainstCarSound()
     {
+        soundSource.PlayOneShot(TruckCarSound);
     }
 
     //Crow File play 
