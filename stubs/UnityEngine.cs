@@ -60,7 +60,7 @@ namespace UnityEngine
             foreach (Component k in copy.components)
                 for (Type t = k.GetType(); t != typeof(Object); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (f.Name != "gameObject" && f.GetValue(k) is Object o && map.TryGetValue(o, out Object n))
+                        if (f.GetValue(k) is Object o && map.TryGetValue(o, out Object n))
                             f.SetValue(k, n);
             copy.Awake(copy.components);
             return (T)map[original];
