@@ -46,7 +46,7 @@ public static class Program
             f.SetValue(sounds, new AudioClip { name = f.Name });
 
         GUIManager gui = Make("GUI", null).AddComponent<GUIManager>();
-        foreach (string name in Panels.Concat(Levels))
+        foreach (string name in Panels)
             Part(gui, name, null, false);
         Part(gui, "Score", gui.GameScreen);
         Part(gui, "HighScore", gui.GameOverScreen);
@@ -76,7 +76,7 @@ public static class Program
         hit.HitSound = new AudioClip { name = "HitSound" };
         foreach (string name in Levels)
         {
-            GameObject level = (GameObject)typeof(GUIManager).GetField(name).GetValue(gui);
+            GameObject level = Part(gui, name, null, false);
             BirdsAnimator birds = Make("Birds", level).AddComponent<BirdsAnimator>();
             birds.Crow = body;
             birds.CrowObj = GameObject.Instantiate(crow, new Vector3(0, 3, 0), Quaternion.identity);
