@@ -118,11 +118,10 @@ public class GUIManager : MonoBehaviour
             OnQuitClicked();
     
 
-        // Clear after the call: OnShoot sets the flag again, so clearing first would fire every
-        // frame.
+        // A tap sets the flag, and the gun fires here once for it.
         if (shoot)
         {
-            OnShoot();
+            gunhandle.Shoot();
             shoot = false;
         }
         // Needs ScoreManager.Instance to be set. The label is rewritten every frame.
@@ -332,7 +331,6 @@ public class GUIManager : MonoBehaviour
 
     public void OnShoot()
     {
-        gunhandle.Shoot();
         shoot = true;
     }
 

@@ -11,7 +11,9 @@ public class Hit_Normal : AS_BulletHiter
 	void Update ()
     {
       
-            GetComponent<Animation>().Play("fly");
+            // Gravity comes on when the crow is shot; its death animation then stays.
+            if (!Crow.useGravity)
+                GetComponent<Animation>().Play("fly");
             Crow.AddForce(0,0, 0.1f);
             // Keeps the forward push from spinning the body.
             Crow.freezeRotation = true;

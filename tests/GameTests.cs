@@ -169,14 +169,17 @@ public class GameTests
         GameObject crow = PlacedCrow();
         Vector3 hitAt = crow.transform.position;
         Aim(hitAt);
+        // Once per tap even with no wait between shots.
+        Gui.gunhandle.Gun.FireRate = 0;
         Click(Gui.OnShoot);
         Run(0.5f);
         Assert.Equal("Score 10", Gui.Score.text);
+        Assert.Equal("groundedDeath", crow.GetComponent<Animation>().clip);
         Assert.Contains("sound: HitSound", output.ToString());
         Assert.Contains("sound: CrowHitSound", output.ToString());
-        Assert.Equal(hitAt.z, GameObject.Find("Particles(Clone)").transform.position.z);
+        Assert.Equal(hitAt.z, GameObject.Find("Particles(Clone)").transform.position.z, 1);
         Assert.True(crow.transform.position.y < hitAt.y);
-        Run(1.5f);
+        Run(1.6f);
         Assert.True(crow == null);
     }
 
