@@ -98,6 +98,13 @@ public static class Program
         destroyer.AddComponent<DestroyerBox>();
     }
 
+    // The player, and so the gun, faces that point.
+    public static void Aim(Vector3 point)
+    {
+        Transform player = GameObject.Find("Player").transform;
+        player.forward = (point - player.position).normalized;
+    }
+
     static string Status()
     {
         GUIManager gui = GUIManager.Instance;
@@ -134,10 +141,7 @@ public static class Program
             else if (line == "escape")
                 Input.held.Add(KeyCode.Escape);
             else if (words.Length == 4 && words[0] == "aim" && float.TryParse(words[1], out float x) && float.TryParse(words[2], out float y) && float.TryParse(words[3], out float z))
-            {
-                Transform player = GameObject.Find("Player").transform;
-                player.forward = (new Vector3(x, y, z) - player.position).normalized;
-            }
+                Aim(new Vector3(x, y, z));
             else if (words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], out float seconds))
                 frames = Math.Max(1, (int)Math.Round(seconds * Application.targetFrameRate));
             else

@@ -46,12 +46,6 @@ public class GameTests
 
     static GameObject PlacedCrow() => GameObject.FindObjectsOfType<BirdsAnimator>().Single().CrowObj;
 
-    static void Aim(Vector3 point)
-    {
-        Transform player = GameObject.Find("Player").transform;
-        player.forward = (point - player.position).normalized;
-    }
-
     [Fact]
     public void OpensOnMainMenu()
     {
@@ -168,7 +162,7 @@ public class GameTests
         Run(1);
         GameObject crow = PlacedCrow();
         Vector3 hitAt = crow.transform.position;
-        Aim(hitAt);
+        Program.Aim(hitAt);
         // Once per tap even with no wait between shots.
         Gui.gunhandle.Gun.FireRate = 0;
         Click(Gui.OnShoot);
@@ -187,7 +181,7 @@ public class GameTests
     public void MissChangesNothing()
     {
         Click(Gui.OnDesertlvl);
-        Aim(new Vector3(0, 50, -100));
+        Program.Aim(new Vector3(0, 50, -100));
         Click(Gui.OnShoot);
         Assert.Equal(0, ScoreManager.Instance.score);
         Assert.DoesNotContain("sound:", output.ToString());
