@@ -37,8 +37,7 @@ public class Hit_Normal : AS_BulletHiter
         Crow.useGravity = true;
        
         // Particles spawn where the bird is at the moment of the hit.
-        Vector3 vpos = new Vector3(CrowObject.transform.position.x, CrowObject.transform.position.y, CrowObject.transform.position.z);
-        Instantiate(Particleprefab, vpos, Quaternion.identity);
+        Instantiate(Particleprefab, CrowObject.transform.position, Quaternion.identity);
         Destroy(CrowObject,2);
         SoundManager.Instance.OnCrowHit();
     }
