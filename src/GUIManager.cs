@@ -361,7 +361,7 @@ public class GUIManager : MonoBehaviour
         }
         // Read back from storage so the stored best shows even when this run did not beat it.
         HighScore.text = "" + PlayerPrefs.GetInt("HighScore", 0);
-        GameOverScore.text =  "" + ScoreManager.Instance.score.ToString();
+        GameOverScore.text = ScoreManager.Instance.score.ToString();
 
     }
 
