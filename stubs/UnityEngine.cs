@@ -391,7 +391,7 @@ namespace UnityEngine
 
         public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 one => new Vector3(1, 1, 1);
-        public Vector3 normalized => this * (1 / (float)Math.Sqrt(x * x + y * y + z * z));
+        public Vector3 normalized => this * (1 / MathF.Sqrt(x * x + y * y + z * z));
         public float this[int i] => i == 0 ? x : i == 1 ? y : z;
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
