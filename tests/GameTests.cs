@@ -115,7 +115,7 @@ public class GameTests
         Assert.Equal("fly", crow.GetComponent<Animation>().clip);
         Assert.True(crow.transform.position.z > start.z);
         Assert.Equal(start.x, crow.transform.position.x);
-        for (int i = 0; i < 29 * 60; i++)
+        for (int i = 0; i < 29 * Application.targetFrameRate; i++)
         {
             Application.RunFrame();
             Assert.All(Crows(), c => Assert.True(c.transform.position.z <= 40));
