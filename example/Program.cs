@@ -27,7 +27,7 @@ public static class Program
         return g;
     }
 
-    // Scene "Sample": every script of src/, placed so that each job can be reached.
+    // Scene "Sample": every script of src/, placed so that each part of the game can be reached.
     public static void Build()
     {
         GameObject player = Make("Player", null, new Vector3(0, 1, 0));
